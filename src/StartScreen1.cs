@@ -1,0 +1,54 @@
+using UnityEngine;
+
+/// <summary>
+/// The start screen as a single full-frame 1920x1080 texture, scaled by the caller.
+/// </summary>
+public class StartScreen1 {
+	public static Texture background;
+
+	private static bool inited = false;
+
+	// background
+	public static float background_x = 0;
+	public static float background_y = 0;
+	public static float background_width = 1920;
+	public static float background_height = 1080;
+	public static string background_value = string.Empty;
+	public static Rect background_rect = new Rect(0, 0, 1920, 1080);
+
+	/// <summary>
+	/// Loads once; repeated calls from MainMenu.Start do nothing.
+	/// </summary>
+	public static void init(){
+		if(inited){ return; }
+		inited = true;
+
+		background = Resources.Load<Texture>("StartScreen1/background");
+	}
+
+	/// <summary>
+	/// Restores GUI.color after drawing so the tint does not leak into later draws.
+	/// </summary>
+	public static void draw_background(float offsetX = 0, float offsetY = 0, float alpha = 1, float r = 1, float g = 1, float b = 1){
+		Color temp = GUI.color;
+
+		GUI.color = new Color(r, g, b, alpha);
+		GUI.DrawTexture( new Rect(background_x + offsetX, background_y + offsetY, background_width, background_height), background);
+		
+		GUI.color = temp;
+	}
+
+	/// <summary>
+	/// The hit rect covers the whole canvas, so any Fire1 press while in focus counts, provided
+	/// GameCursor.position lies in canvas coordinates.
+	/// </summary>
+	public static bool button_background(float offsetX = 0, float offsetY = 0, float alpha = 1, float r = 1, float g = 1, float b = 1){
+		draw_background(offsetX, offsetY, alpha, r, g, b);
+		return Input.GetButtonDown("Fire1") && Game.inFocus && background_rect.Contains(GameCursor.position);
+	}
+	
+	
+	public static void draw_document(){		
+		draw_background(0, 0, 1, 1, 1, 1);
+	}
+}
