@@ -6,4 +6,9 @@ using UnityEngine;
 /// </summary>
 public class GameCursor : MonoBehaviour {
 	public static Vector3 position;
+
+	// Input.mousePosition counts from the bottom left in screen pixels.
+	void Update () {
+		position = new Vector3(Input.mousePosition.x * 1920f / Screen.width, (Screen.height - Input.mousePosition.y) * 1080f / Screen.height, 0);
+	}
 }
