@@ -186,8 +186,6 @@ namespace UnityEngine
 
 		public Transform GetChild(int index) { return children[index]; }
 
-		public int childCount { get { return children.Count; } }
-
 		public Vector3 position
 		{
 			get { return parentTransform == null ? localPosition : parentTransform.localToWorldMatrix.MultiplyPoint3x4(localPosition); }

@@ -67,16 +67,17 @@ namespace UnityEngine
 	{
 		public bool enabled = true, isTrigger;
 
-		internal abstract void shape(out Vector3 center, out Vector3 size);
+		// The collider's size, centred on its transform.
+		internal abstract Vector3 boxSize();
 
 		internal Box box()
 		{
-			shape(out Vector3 center, out Vector3 size);
+			Vector3 size = boxSize();
 			Matrix4x4 m = transform.localToWorldMatrix;
 			Box box = new Box { min = Vector3.one * float.PositiveInfinity, max = Vector3.one * float.NegativeInfinity };
 			for (int corner = 0; corner < 8; corner++)
 			{
-				Vector3 p = m.MultiplyPoint3x4(center + new Vector3(((corner & 1) - 0.5f) * size.x, ((corner >> 1 & 1) - 0.5f) * size.y, ((corner >> 2 & 1) - 0.5f) * size.z));
+				Vector3 p = m.MultiplyPoint3x4(new Vector3(((corner & 1) - 0.5f) * size.x, ((corner >> 1 & 1) - 0.5f) * size.y, ((corner >> 2 & 1) - 0.5f) * size.z));
 				for (int i = 0; i < 3; i++)
 				{
 					box.min[i] = Math.Min(box.min[i], p[i]);
@@ -89,17 +90,18 @@ namespace UnityEngine
 
 	public class BoxCollider : Collider
 	{
-		public Vector3 center, size = Vector3.one;
+		public Vector3 size = Vector3.one;
 
-		internal override void shape(out Vector3 center, out Vector3 size) { center = this.center; size = this.size; }
+		internal override Vector3 boxSize() { return size; }
 	}
 
 	public class CapsuleCollider : Collider
 	{
-		public Vector3 center;
 		public float radius = 0.5f, height = 2;
 
-		internal override void shape(out Vector3 center, out Vector3 size) { center = this.center; size = new Vector3(2 * radius, Math.Max(height, 2 * radius), 2 * radius); }
+		internal override Vector3 boxSize() { return capsule(radius, height); }
+
+		internal static Vector3 capsule(float radius, float height) { return new Vector3(2 * radius, Math.Max(height, 2 * radius), 2 * radius); }
 	}
 
 	/// <summary>
@@ -107,18 +109,17 @@ namespace UnityEngine
 	/// </summary>
 	public class MeshCollider : Collider
 	{
-		internal override void shape(out Vector3 center, out Vector3 size) { center = Vector3.zero; size = Vector3.one; }
+		internal override Vector3 boxSize() { return Vector3.one; }
 	}
 
 	public class CharacterController : Collider
 	{
-		public Vector3 center;
 		public float radius = 0.5f, height = 2;
 		HashSet<Collider> triggers = new HashSet<Collider>();
 
 		public bool isGrounded { get; private set; }
 
-		internal override void shape(out Vector3 center, out Vector3 size) { center = this.center; size = new Vector3(2 * radius, Math.Max(height, 2 * radius), 2 * radius); }
+		internal override Vector3 boxSize() { return CapsuleCollider.capsule(radius, height); }
 
 		/// <summary>
 		/// Moves along y, then x, then z, stopping at the face of each solid collider it runs into and

@@ -89,6 +89,16 @@ public class PieceTests {
 		Assert.Equal(10, looped.transform.position.z, 0.01);
 		Assert.Equal(5, bouncing.transform.position.z, 0.3);
 		Assert.Equal(0, held.transform.position.z, 0.01);
+
+		float z = bouncing.transform.position.z;
+		bouncing.stopAndMoveToPreviousPosition();
+		looped.toggle();
+		held.deactivate();
+		held.setActive(true);
+		Play.frames(30);
+		Assert.InRange(bouncing.transform.position.z, z + 0.05f, z + 0.15f);
+		Assert.Equal(10, looped.transform.position.z, 0.01);
+		Assert.Equal(0, held.transform.position.z, 0.01);
 	}
 
 	[Fact]
