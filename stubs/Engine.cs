@@ -116,7 +116,6 @@ namespace UnityEngine
 
 		internal static void Added(Component c)
 		{
-			if (c.gameObject.prefab) return;
 			if (deferred != null) deferred.Add(c);
 			else Wake(c);
 		}
