@@ -69,15 +69,23 @@ public class PieceTests {
 		Play.load("Empty");
 		MovingPlatform once = platform(false, false, 2), looped = platform(true, false, -1), bouncing = platform(false, true, -1), held = platform(false, false, 2);
 		TurnCounter counter = bouncing.gameObject.AddComponent<TurnCounter>();
+		// A waypoint that only waits: the platform stands at it through its delay and its wait.
+		MovingPlatform paused = platform(false, false, -1);
+		paused.waypoints[0].duration = 0;
+		paused.delay = 0.1f;
 		Play.frames(1);
 		once.setActive(true);
 		once.setActive(true);
 		looped.setActive(true);
 		bouncing.setActive(true);
 		held.setActive(true);
+		paused.setActive(true);
 
-		Play.frames(25);
+		Play.frames(3);
+		Play.near(0, 0, 10, paused.transform.position);
+		Play.frames(22);
 		Assert.Equal(0, looped.transform.position.z, 0.01);
+		Play.near(0, 0, 10, paused.transform.position);
 		Play.frames(113);
 		Assert.Equal(10, once.transform.position.z, 0.01);
 		Assert.Equal(2.6, looped.transform.position.z, 0.3);
