@@ -20,7 +20,7 @@ public class CharacterMotor : MonoBehaviour {
 
 	private Platform platform;
 	// The platform's previous matrix whose move was already applied, so a halted platform's last
-	// move is not applied again.
+	// move is not applied again. A platform standing still records nothing, so its first move counts.
 	private Matrix4x4 platformMatrix;
 
 	void Awake () {
@@ -28,7 +28,8 @@ public class CharacterMotor : MonoBehaviour {
 	}
 
 	void Update () {
-		if(grounded && platform != null && !platform.previousLocalToWorldMatrix.Equals(platformMatrix)){
+		if(grounded && platform != null && !platform.previousLocalToWorldMatrix.Equals(platformMatrix)
+			&& !platform.previousLocalToWorldMatrix.Equals(platform.transform.localToWorldMatrix)){
 			platformMatrix = platform.previousLocalToWorldMatrix;
 			transform.position = platform.transform.localToWorldMatrix.MultiplyPoint3x4(platformMatrix.inverse.MultiplyPoint3x4(transform.position));
 		}

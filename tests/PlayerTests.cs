@@ -30,9 +30,12 @@ public class PlayerTests {
 		Assert.True(Play.player.transform.position.y > 1.5f);
 
 		Play.teleport(6, 1.6f, 10);
-		Play.frames(5);
-		Play.find<MovingPlatform>("lift").setActive(true);
+		Play.frames(40);
+		MovingPlatform lift = Play.find<MovingPlatform>("lift");
+		lift.setActive(true);
 		Play.frames(110);
+		Play.near(6, 3, 10, lift.transform.position);
+		Play.frames(20);
 		Play.near(6, 4.25f, 10, Play.player.transform.position);
 	}
 
