@@ -6,7 +6,8 @@ using UnityStandardAssets.ImageEffects;
 
 /// <summary>
 /// Builds the scenes and level prefabs that the game's code loads, as the editor's scene files would
-/// hold them: "MainMenu", "Main" and "EndScreen", and Resources "Levels/Level_3" and "Levels/Level_4".
+/// hold them: "MainMenu", "Main" and "EndScreen", and Resources "Levels/Level_0" (where a level number
+/// with no prefab falls back), "Levels/Level_3" and "Levels/Level_4".
 /// </summary>
 public static class Scenes {
 
@@ -18,6 +19,7 @@ public static class Scenes {
 		SceneManager.Register("MainMenu", () => { make("MainMenu").AddComponent<MainMenu>(); make("GameCursor").AddComponent<GameCursor>(); });
 		SceneManager.Register("EndScreen", () => { make("EndScreen").AddComponent<EndScreenScript>(); make("GameCursor").AddComponent<GameCursor>(); });
 		SceneManager.Register("Main", buildMain);
+		Resources.Register("Levels/Level_0", Engine.MakePrefab(level0));
 		Resources.Register("Levels/Level_3", Engine.MakePrefab(level3));
 		Resources.Register("Levels/Level_4", Engine.MakePrefab(level4));
 	}
@@ -106,6 +108,13 @@ public static class Scenes {
 		plate.activateTargets = activates;
 		plate.particles = gameObject.AddComponent<ParticleSystem>();
 		plate.audioSource = gameObject.AddComponent<AudioSource>();
+	}
+
+	static GameObject level0(){
+		GameObject level = make("Level_0");
+		box("floor", level, new Vector3(40, -0.5f, 0), new Vector3(10, 1, 10));
+		make("SpawnPoint", level, new Vector3(40, 1, 0)).tag = "SpawnPoint";
+		return level;
 	}
 
 	// Spawn at the origin facing +z: the blue target ahead, the cyan plate to the right, the kill

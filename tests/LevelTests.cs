@@ -14,10 +14,13 @@ public class LevelTests {
 		Assert.Equal(CursorLockMode.Locked, Cursor.lockState);
 		Assert.True(Game.inFocus);
 
-		Resources.Register("Levels/Level_0", Resources.Load<GameObject>("Levels/Level_4"));
-		Play.load("Main", 7);
+		Game.startLevel(7);
+		Play.frames(1);
 		Assert.Equal(0, Game.currentLevel);
-		Play.near(-60, -1.5f, -8, Play.player.transform.position);
+		Assert.DoesNotContain(Debug.messages, message => message.StartsWith("error"));
+		Play.near(40, 1, 0, Play.player.transform.position);
+		Play.frames(10);
+		Play.near(40, 1, 0, Play.player.transform.position);
 	}
 
 	[Fact]
