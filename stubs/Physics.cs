@@ -97,11 +97,10 @@ namespace UnityEngine
 
 	public class CapsuleCollider : Collider
 	{
-		public float radius = 0.5f, height = 2;
+		// Unity's default capsule: radius 0.5, height 2.
+		internal static readonly Vector3 size = new Vector3(1, 2, 1);
 
-		internal override Vector3 boxSize() { return capsule(radius, height); }
-
-		internal static Vector3 capsule(float radius, float height) { return new Vector3(2 * radius, Math.Max(height, 2 * radius), 2 * radius); }
+		internal override Vector3 boxSize() { return size; }
 	}
 
 	/// <summary>
@@ -114,12 +113,11 @@ namespace UnityEngine
 
 	public class CharacterController : Collider
 	{
-		public float radius = 0.5f, height = 2;
 		HashSet<Collider> triggers = new HashSet<Collider>();
 
 		public bool isGrounded { get; private set; }
 
-		internal override Vector3 boxSize() { return CapsuleCollider.capsule(radius, height); }
+		internal override Vector3 boxSize() { return CapsuleCollider.size; }
 
 		/// <summary>
 		/// Moves along y, then x, then z, stopping at the face of each solid collider it runs into and

@@ -37,8 +37,8 @@ namespace UnityEngine
 
 	public class Camera : Behaviour
 	{
+		const float fieldOfView = 60;
 		public Rect rect = new Rect(0, 0, 1, 1);
-		public float fieldOfView = 60;
 
 		public static Camera main { get { return (Camera)FindObjectsOfType(typeof(Camera)).FirstOrDefault(c => ((Camera)c).gameObject.tag == "MainCamera"); } }
 
