@@ -81,7 +81,11 @@ public class AudioManager : MonoBehaviour {
 	void Awake()
     {
 		DontDestroyOnLoad (gameObject);
-		// instance always points to the most recently awakened manager.
+		// instance always points to the most recently awakened manager; the one kept from an
+		// earlier load of the scene goes.
+		if (instance != null) {
+			Destroy (instance.gameObject);
+		}
 		instance = this;
 
 		activeMusicSource = gameObject.AddComponent<AudioSource> ();
@@ -94,7 +98,7 @@ public class AudioManager : MonoBehaviour {
 
 
 		soundsDimmed = false;
-		// Dimming scales from the sounds level read here at startup, not the level at dim time.
+		// Read again when a dim starts, so dimming scales from the level at that time.
 		originalSoundsVolume = getSoundsVolume ();
 
 		audioSources = new List<AudioSource> ();
@@ -351,6 +355,7 @@ public class AudioManager : MonoBehaviour {
 			instance.soundsDimmed = true;
 			instance.soundsVolumeDimTime = duration;
 			instance.soundsVolumeDimTimer = 0;
+			instance.originalSoundsVolume = getSoundsVolume ();
 		}
 	}
 

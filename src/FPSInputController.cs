@@ -264,7 +264,7 @@ public class FPSInputController : MonoBehaviour
                 Rect from   = new Rect(0.0f + fromLayout * i, 0, fromLayout, 1.0f);
                 Rect to     = new Rect(0.0f + toLayout * i, 0, toLayout, 1.0f);
 
-                if(i < splitCount)
+                if(i < splitCount && i != mergeEvent.toCollapse)
                 {
                     cam.SetActive(true);
                 }
@@ -281,6 +281,13 @@ public class FPSInputController : MonoBehaviour
                 { 
                     // selectedSplit is only changed once the animation has finished.
                     --splitCount;
+
+                    // The splits above the collapsed one move down a slot, so none is lost.
+                    for(int k = mergeEvent.toCollapse; k < splitCount; ++k)
+                    {
+                        splits[k] = splits[k + 1];
+                    }
+
                     selectedSplit = mergeEvent.selectedAfter;
                     mergeEvent = null;
                 }
@@ -316,11 +323,12 @@ public class FPSInputController : MonoBehaviour
                     cam.SetActive(false);
                 }
 
-                // Renderer.materials returns a copy, so the array must be assigned back for the
-                // change to show.
-                Material[] materials = ghost.transform.GetChild(0).GetComponent<SkinnedMeshRenderer>().materials;
+                // Renderer.sharedMaterials returns a copy of the array, so it must be assigned back
+                // for the change to show. Unlike materials, it makes no copy of each material.
+                SkinnedMeshRenderer ghostRenderer = ghost.transform.GetChild(0).GetComponent<SkinnedMeshRenderer>();
+                Material[] materials = ghostRenderer.sharedMaterials;
                         materials[0] = mapColorToMaterial(splits[i].colorId);
-                    ghost.transform.GetChild(0).GetComponent<SkinnedMeshRenderer>().materials = materials;
+                    ghostRenderer.sharedMaterials = materials;
             }
         }
     }
@@ -484,6 +492,7 @@ public class FPSInputController : MonoBehaviour
         // Input for color merging.
         if(Input.GetKeyDown(KeyCode.E) 
         && mergeRay
+        && mergeRayIndex != -1
         && splitCount >= 2)
         {
             // The lower index survives and the higher one collapses, which keeps the remaining

@@ -164,6 +164,11 @@ public class GameManager : MonoBehaviour
 
                         triggerCollider.GetComponent<PressurePlate>().activate(color); 
 
+                        if(color == triggerCollider.GetComponent<PressurePlate>().colorId)
+                        {
+                            triggerCollider.GetComponent<PressurePlate>().pressedBySplit = inputController.selectedSplit;
+                        }
+
                         if(triggerCollider.name == "level1Exit")
                         {
                             // Exits are found by object name. Level 1's exit reloads the scene
@@ -198,12 +203,19 @@ public class GameManager : MonoBehaviour
                         if(triggerRule.isPressurePlate)
                         {
                             FPSInputController inputController = playerCollider.GetComponent<FPSInputController>();
+                            PressurePlate plate = triggerCollider.GetComponent<PressurePlate>();
+                            int holder = plate.pressedBySplit;
 
-                            int color = inputController.splits[inputController.selectedSplit].colorId;
+                            // A split switched away from stays on the plate and keeps it pressed.
+                            // The split that pressed it releases it on leaving, also once it has
+                            // changed colour or been merged away.
+                            int color = (holder == inputController.selectedSplit
+                                      || holder >= inputController.splitCount
+                                      || inputController.splits[holder].colorId != plate.colorId)
+                                      ? plate.colorId
+                                      : inputController.splits[inputController.selectedSplit].colorId;
 
-                            // Leaving a plate uses the current colour. If the player changed
-                            // colour while standing on it, the plate stays triggered.
-                            triggerCollider.GetComponent<PressurePlate>().deactivate(color);
+                            plate.deactivate(color);
                         }
                     }
                 }

@@ -82,9 +82,8 @@ public class Hud : MonoBehaviour {
 			
 			drawColor(splitX, 100, fpsInputController.splits[i].colorId);
 
-			// Drawn inside the loop, so this label may be painted again for each bot that can
-			// split; it sits above the selected bot's slot.
-			if(FPSInputController.splitColor(fpsInputController.splits[i].colorId) != null){
+			// Shown while the selected bot, the one that [Q] splits, can split.
+			if(i == fpsInputController.selectedSplit && FPSInputController.splitColor(fpsInputController.splits[i].colorId) != null){
 				GUI.Label( new Rect(hudX - 200, 10, 400, 50), "<color=#aaaaaa><size=26>[Q] Split Color Bot</size></color>");
 			}
 		}

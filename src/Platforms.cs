@@ -180,6 +180,8 @@ public class MovingPlatform : Platform
 
     public bool setActive(bool activateState)
     {
+        bool wasActive = active;
+
         if(triggersRequired == -1 || (++triggersFired >= triggersRequired))
         {
             active = activateState;
@@ -193,7 +195,8 @@ public class MovingPlatform : Platform
 
         }
 
-        return active;
+        // Reports whether the state changed.
+        return active != wasActive;
     }
     
     public void deactivate()

@@ -9,6 +9,9 @@ public class PressurePlate : MonoBehaviour {
     public AudioSource audioSource;
 
     private bool wasTriggered;
+
+    // The split that stepped on with the plate's colour; GameManager sets and reads it.
+    public int pressedBySplit;
 	
 	void Start (){
 		RestartLevelCallback();

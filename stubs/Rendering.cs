@@ -27,8 +27,8 @@ namespace UnityEngine
 
 		public Material material { get { return list[0]; } }
 
-		// A copy, as in Unity: a change shows only once the array is assigned back.
-		public Material[] materials { get { return (Material[])list.Clone(); } set { list = (Material[])value.Clone(); } }
+		// A copy of the array, as in Unity: a change shows only once the array is assigned back.
+		public Material[] sharedMaterials { get { return (Material[])list.Clone(); } set { list = (Material[])value.Clone(); } }
 	}
 
 	public class MeshRenderer : Renderer { }

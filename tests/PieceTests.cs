@@ -20,6 +20,20 @@ public class PieceTests {
 		Play.teleport(0, 1, 0);
 		Play.frames(2);
 		Assert.Equal(new[]{ "plateDown" }, Play.sounds);
+
+		// A bot switched away from holds the plate; one that splits on it releases it on walking off.
+		Play.load("Main");
+		Play.player.splits[0].colorId = 6;
+		Play.split();
+		Play.teleport(4, 1, 0);
+		Play.frames(2);
+		Play.frames(2, "Alpha1");
+		Assert.DoesNotContain("plateDown", Play.sounds);
+		Play.frames(2, "Alpha2");
+		Play.split();
+		Play.teleport(0, 1, 0);
+		Play.frames(2);
+		Assert.Equal(new[]{ "plateDown" }, Play.sounds);
 	}
 
 	[Fact]

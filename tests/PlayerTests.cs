@@ -119,6 +119,34 @@ public class PlayerTests {
 		Assert.Equal(0, fps.selectedSplit);
 		Assert.Equal(3, fps.splits[0].colorId);
 		Assert.Contains("merge", Play.sounds);
+
+		// Of three bots, merging the first two moves the third into the second slot.
+		Play.load("Main");
+		fps = Play.player;
+		fps.splits[0].colorId = 6;
+		Play.split();
+		Play.frames(1);
+		Play.split();
+		Play.teleport(10, 1, 0);
+		Play.frames(2);
+		Play.frames(1, "Alpha2");
+		Play.teleport(0, 1, 3, 180);
+		Play.frames(3);
+		Play.frames(10, "E");
+		Assert.Equal(2, fps.splitCount);
+		Assert.Equal(new[]{ 5, 2 }, new[]{ fps.splits[0].colorId, fps.splits[1].colorId });
+		Assert.True(fps.splitGhosts[1].activeInHierarchy && !fps.splitGhosts[2].activeInHierarchy);
+		Assert.Equal(10, fps.splitGhosts[1].transform.position.x, 0.01);
+
+		// A first hit on the merge layers that is no ghost merges nothing.
+		GameObject wall = new GameObject();
+		wall.layer = 9;
+		wall.AddComponent<BoxCollider>();
+		wall.transform.position = new Vector3(0, 1.8f, 1);
+		Play.frames(1);
+		Play.frames(2, "E");
+		Assert.True(fps.mergeRay);
+		Assert.Equal(2, fps.splitCount);
 	}
 
 	[Fact]

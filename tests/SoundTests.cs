@@ -29,6 +29,12 @@ public class SoundTests {
 		Assert.Equal(1, positional.GetComponent<AudioSource>().spatialBlend);
 		Play.frames(55);
 		Assert.False(positional);
+
+		// Loading the scene again replaces the manager kept from before.
+		AudioManager first = AudioManager.instance;
+		Play.load("Main");
+		Assert.False(first);
+		Assert.Single(Object.FindObjectsOfType(typeof(AudioManager)));
 	}
 
 	[Fact]
@@ -41,15 +47,16 @@ public class SoundTests {
 		AudioManager.setMasterVolume(2);
 		Assert.Equal(1, AudioManager.getMasterVolume(), 0.001);
 
+		AudioManager.setSoundsVolume(0.5f);
 		AudioManager.dimSoundsTemporarily(1);
 		Play.frames(25);
-		Assert.Equal(0.2, AudioManager.getSoundsVolume(), 0.05);
+		Assert.Equal(0.1, AudioManager.getSoundsVolume(), 0.03);
 		AudioManager.dimSoundsTemporarily(2);
 		AudioManager.dimSoundsTemporarily(0.1f);
 		Play.frames(50);
-		Assert.Equal(0.2, AudioManager.getSoundsVolume(), 0.05);
+		Assert.Equal(0.1, AudioManager.getSoundsVolume(), 0.03);
 		Play.frames(80);
-		Assert.Equal(1, AudioManager.getSoundsVolume(), 0.001);
+		Assert.Equal(0.5, AudioManager.getSoundsVolume(), 0.001);
 	}
 
 	[Fact]
