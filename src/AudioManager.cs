@@ -98,8 +98,6 @@ public class AudioManager : MonoBehaviour {
 
 
 		soundsDimmed = false;
-		// Read again when a dim starts, so dimming scales from the level at that time.
-		originalSoundsVolume = getSoundsVolume ();
 
 		audioSources = new List<AudioSource> ();
 	}
@@ -355,6 +353,7 @@ public class AudioManager : MonoBehaviour {
 			instance.soundsDimmed = true;
 			instance.soundsVolumeDimTime = duration;
 			instance.soundsVolumeDimTimer = 0;
+			// Dimming scales from the sounds level at the time the dim starts.
 			instance.originalSoundsVolume = getSoundsVolume ();
 		}
 	}

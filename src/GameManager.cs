@@ -162,11 +162,12 @@ public class GameManager : MonoBehaviour
                         // has a body.
                         int color = inputController.splits[inputController.selectedSplit].colorId;
 
-                        triggerCollider.GetComponent<PressurePlate>().activate(color); 
+                        PressurePlate plate = triggerCollider.GetComponent<PressurePlate>();
+                        plate.activate(color); 
 
-                        if(color == triggerCollider.GetComponent<PressurePlate>().colorId)
+                        if(color == plate.colorId)
                         {
-                            triggerCollider.GetComponent<PressurePlate>().pressedBySplit = inputController.selectedSplit;
+                            plate.pressedBySplit = inputController.selectedSplit;
                         }
 
                         if(triggerCollider.name == "level1Exit")
