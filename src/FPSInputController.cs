@@ -314,7 +314,7 @@ public class FPSInputController : MonoBehaviour
 
                     // The active split's own ghost has no collider. Otherwise the merge ray and
                     // the player would hit it.
-                    ghost.GetComponent<CapsuleCollider>().enabled = (i == selectedSplit) ? false : true;
+                    ghost.GetComponent<CapsuleCollider>().enabled = i != selectedSplit;
                 }
 
                 else
@@ -350,7 +350,7 @@ public class FPSInputController : MonoBehaviour
 
         // mergeRayIndex keeps its old value when nothing is hit, so it is only meaningful while
         // mergeRay is true.
-        mergeRay = (hits.Length > 0) ? true : false;
+        mergeRay = hits.Length > 0;
 
         if(mergeRay)
         {
@@ -458,7 +458,7 @@ public class FPSInputController : MonoBehaviour
             }
         }
         
-        else if(motor.grounded == true)
+        else if(motor.grounded)
         {
             walkSource.Stop();
         }
@@ -559,7 +559,7 @@ public class FPSInputController : MonoBehaviour
             }
 
             // Visualize shot with kill trail.
-            GameObject killTrail = (GameObject)Instantiate(trail);
+            GameObject killTrail = Instantiate(trail);
                 killTrail.transform.position    = playerCamera.transform.position;
                 killTrail.transform.rotation    = Quaternion.LookRotation(shootDirection);
             KillTrail killComponent = killTrail.AddComponent<KillTrail>();

@@ -83,7 +83,7 @@ public class Game : MonoBehaviour{
 
         transientLevelContainer         = new GameObject();
         transientLevelContainer.name    = "TransientLevelContainer";
-        level = (GameObject)GameObject.Instantiate(levelPrefab, Vector3.zero, Quaternion.identity);
+        level = GameObject.Instantiate(levelPrefab, Vector3.zero, Quaternion.identity);
 
         GameObject[] spawnPoints        = GameObject.FindGameObjectsWithTag("SpawnPoint");
         
