@@ -374,9 +374,7 @@ public class AudioManager : MonoBehaviour {
 				object soundItem = field.GetValue (soundsObject);
 
 				if (soundItem is Sound) {
-					Sound sound = (Sound)soundItem;
-
-					return new Sound[] { sound};
+					return new Sound[] { (Sound)soundItem };
 				} else {
 					return (Sound[])soundItem;
 				}
@@ -392,10 +390,8 @@ public class AudioManager : MonoBehaviour {
 		instance.masterMixer.GetFloat (group, out dB);
 
 		//dB will be between -80 and 0 dB, we want it between 0 and 1 linearly
-		float value = Mathf.InverseLerp (-80, 0, dB);
-
 		// E.g. -20 dB gives 0.75. Values outside -80..0 clamp.
-		return value;
+		return Mathf.InverseLerp (-80, 0, dB);
 	}
 
 	public static float getMusicVolume()

@@ -216,9 +216,7 @@ public class MovingPlatform : Platform
     {
         active = false;
 
-        Vector3 pos = (transform.localPosition + previousPosition) / 2.0f;
-
-        transform.localPosition = pos;
+        transform.localPosition = (transform.localPosition + previousPosition) / 2.0f;
         transform.rotation      = previousRotation;
     }
 

@@ -40,10 +40,9 @@ public class Target : MonoBehaviour {
             MovingPlatform movingPlatform = target.GetComponent<MovingPlatform>();
             if(movingPlatform)
             {
-                bool activated = movingPlatform.setActive(true);
                 // Plays the platform's sound only when setActive reports a change, so an already
                 // active platform stays quiet.
-                if(activated)
+                if(movingPlatform.setActive(true))
                 {
                     OnActivateSound sound = target.GetComponent<OnActivateSound>();
                     if (sound)
