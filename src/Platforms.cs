@@ -134,7 +134,7 @@ public class MovingPlatform : Platform
             cycledTimeCounter = Mathf.Min(effectiveTime, wholeDuration);
         }
 
-        float cycledTimeCounterCpy = 0.0f; 
+        float waypointStartTime = 0.0f; 
         int currentWaypoint = -1;
         float normalizedPathTime = -1;
 
@@ -142,10 +142,10 @@ public class MovingPlatform : Platform
         // part, the path time is held at 1.
         for(int i = 0; i < waypoints.Length; i++)
         {
-            float normalizedTime = (cycledTimeCounter - cycledTimeCounterCpy) 
+            float normalizedTime = (cycledTimeCounter - waypointStartTime) 
                                  / (waypoints[i].duration + waypoints[i].wait);
 
-            normalizedPathTime = (cycledTimeCounter - cycledTimeCounterCpy) 
+            normalizedPathTime = (cycledTimeCounter - waypointStartTime) 
                                / waypoints[i].duration;
             currentWaypoint    = i;
 
@@ -155,7 +155,7 @@ public class MovingPlatform : Platform
                 break;
             }
             
-            cycledTimeCounterCpy += waypoints[i].duration + waypoints[i].wait;
+            waypointStartTime += waypoints[i].duration + waypoints[i].wait;
         }
 
         // Waypoint 0 moves from the platform's starting pose.
