@@ -12,8 +12,6 @@ public class MovingPlatform : Platform
     [Serializable]
     public struct Waypoint
     {
-        // Fields
-
         public Vector3 position;
         public Quaternion rotation;
         public float duration;
@@ -21,8 +19,6 @@ public class MovingPlatform : Platform
 
         public int index;
     }
-
-    // Fields
 
     public Waypoint[] waypoints;
 
@@ -49,8 +45,6 @@ public class MovingPlatform : Platform
 
     private float timeCounter; 
 
-    // Methods
-    
     private void Start()
     {
         originalPosition = transform.localPosition;
